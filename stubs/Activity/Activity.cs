@@ -17,7 +17,7 @@ public static class Activity {
         calls.Clear();
         paid.Clear();
         settings.Clear();
-        foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "activity.settings"))) {
+        foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Activity", "activity.settings"))) {
             int eq = line.IndexOf('=');
             if (!line.StartsWith("#") && eq > 0) settings[line.Substring(0, eq)] = line.Substring(eq + 1);
         }
@@ -50,7 +50,7 @@ public static class Activity {
                 Answer("rattingSucc", null);
                 break;
             case "gamePreparedForRenderNative":
-                Answer("SetAsyncImage", "file://" + Path.Combine(AppContext.BaseDirectory, "native.png"));
+                Answer("SetAsyncImage", "file://" + Path.Combine(AppContext.BaseDirectory, "Activity", "native.png"));
                 break;
             case "purchase":
                 if (paid.Contains((int)args[0])) Answer("paySucc", args[0].ToString());

@@ -51,6 +51,9 @@ namespace UnityEngine {
             DG.Tweening.DOTween.Clear();
         }
 
+        /// <summary>Finds an object by name or path like GameObject.Find, inactive ones too.</summary>
+        public static GameObject FindAny(string path) { return GameObject.Find(path, false); }
+
         public static void AddScene(string name, Action builder) { scenes[name] = builder; }
 
         public static void AddAsset(string path, Object asset) {
@@ -220,8 +223,11 @@ namespace UnityEngine {
             GameObject go = o as GameObject;
             if (go != null) {
                 foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-                foreach (Component c in go.components.ToArray()) DestroyNow(c);
+                foreach (Component c in go.components.ToArray()) {
+                    if (!(c is Transform)) DestroyNow(c);
+                }
                 go.destroyed = true;
+                go.transform.destroyed = true;
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 objects.Remove(go);
                 return;
@@ -229,7 +235,6 @@ namespace UnityEngine {
             Component comp = (Component)o;
             comp.destroyed = true;
             comp.gameObject.components.Remove(comp);
-            if (comp is Transform) comp.gameObject.components.Insert(0, comp);
             if (comp is MonoBehaviour) {
                 MethodInfo m = FindMethod(comp.GetType(), "OnDestroy", 0);
                 if (m != null && ((MonoBehaviour)comp).awoken) Guard(() => Invoke(m, comp, new object[0]), comp.GetType().Name + ".OnDestroy");

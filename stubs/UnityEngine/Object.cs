@@ -89,10 +89,12 @@ namespace UnityEngine {
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public static GameObject Find(string path) {
+        public static GameObject Find(string path) { return Find(path, true); }
+
+        internal static GameObject Find(string path, bool activeOnly) {
             string[] parts = path.Trim('/').Split('/');
             foreach (GameObject go in Engine.objects.ToArray()) {
-                if (go.destroyed || go.asset || !go.activeInHierarchy) continue;
+                if (go.destroyed || activeOnly && !go.activeInHierarchy) continue;
                 Transform t = go.transform;
                 int i = parts.Length - 1;
                 while (i >= 0 && t != null && t.name == parts[i]) {
