@@ -28,7 +28,7 @@ public static partial class Assets {
         for (int k = 1; k <= 4; k++) {
             GameObject fit = Build.Sprite(prefix + "_" + k, answer, k % 2 == 1 ? -1.6f : 1.6f, k <= 2 ? 1.6f : -1.6f, 3, 3, k - 1);
             if (rotated && k == 3) fit.transform.rotation = Quaternion.Euler(0, 0, 180);
-            Build.Sprite(prefix + "_" + k, puzzel, 3.6f * k - 9f, 0, 3, 3, k - 1);
+            Build.Sprite(prefix + "_" + k, puzzel, 3.6f * k - 9f, 0, 3, 3, k + 4);
         }
         Engine.AddAsset("Scenes/gamescene/puzzels/answer" + key, answer);
         Engine.AddAsset("Scenes/gamescene/puzzels/puzzel" + key, puzzel);

@@ -39,7 +39,7 @@ public abstract class GameTest : IDisposable {
     protected static bool Called(string call) { return Activity.calls.Contains(call); }
 
     public void Dispose() {
-        Assert.Empty(Engine.errors);
+        Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
         Directory.Delete(dataDir, true);
     }

@@ -56,7 +56,9 @@ namespace DG.Tweening {
                 int done = loopsDone;
                 Reset();
                 loopsDone = done;
-                if (duration <= 0) return -1;
+                // A loop that took no time (its targets destroyed) waits for the next frame.
+                if (duration <= 0 || left >= dt) return -1;
+                dt = left;
                 left = Run(left);
             }
             return -1;
