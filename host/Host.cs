@@ -1,8 +1,11 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
+
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
@@ -14,12 +17,28 @@ public static class Host {
     public static void Start() {
         Engine.Reset();
         Activity.Reset();
-        foreach (Type t in typeof(GameCtrl).Assembly.GetTypes()) {
-            if (t.TypeInitializer != null && !t.ContainsGenericParameters) t.TypeInitializer.Invoke(null, null);
-        }
+        ResetGameState();
         Assets.Register();
         Scenes.Register();
         Engine.Load("SplashScene");
+    }
+
+    static Dictionary<FieldInfo, object> initialState;
+
+    // The game keeps its state in static fields: each start puts back the values they had at the first one.
+    static void ResetGameState() {
+        if (initialState == null) {
+            initialState = new Dictionary<FieldInfo, object>();
+            foreach (Type t in typeof(GameCtrl).Assembly.GetTypes()) {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+                    if (!f.IsLiteral && !f.IsInitOnly && !t.ContainsGenericParameters) initialState[f] = f.GetValue(null);
+                }
+            }
+        }
+        foreach (KeyValuePair<FieldInfo, object> field in initialState) {
+            bool collection = field.Value is ICollection && !(field.Value is Array);
+            field.Key.SetValue(null, collection ? Activator.CreateInstance(field.Value.GetType()) : field.Value);
+        }
     }
 
     public static void Wait(float seconds) {
@@ -29,21 +48,21 @@ public static class Host {
     static Vector2 ToScreen(float x, float y) { return Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)); }
 
     public static void Tap(float x, float y) {
-        Pointer.Down(ToScreen(x, y));
+        UnityEngine.EventSystems.Pointer.Down(ToScreen(x, y));
         Engine.Step();
-        Pointer.Up(ToScreen(x, y));
+        UnityEngine.EventSystems.Pointer.Up(ToScreen(x, y));
         Engine.Step();
     }
 
     /// <summary>Presses at the first world point, moves to the second in ten steps, releases there.</summary>
     public static void Drag(float x1, float y1, float x2, float y2) {
-        Pointer.Down(ToScreen(x1, y1));
+        UnityEngine.EventSystems.Pointer.Down(ToScreen(x1, y1));
         Engine.Step();
         for (int i = 1; i <= 10; i++) {
-            Pointer.Move(ToScreen(x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10));
+            UnityEngine.EventSystems.Pointer.Move(ToScreen(x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10));
             Engine.Step();
         }
-        Pointer.Up(ToScreen(x2, y2));
+        UnityEngine.EventSystems.Pointer.Up(ToScreen(x2, y2));
         Engine.Step();
     }
 

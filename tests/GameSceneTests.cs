@@ -4,16 +4,6 @@ using UnityEngine.UI;
 using Xunit;
 
 public class GameSceneTests : GameTest {
-    // Pieces lie in the tray at x 3.6k - 9; in the outline at x -1.6 or 1.6, y 5.7 (k 1, 2) or 2.5 (k 3, 4).
-    static void Place(int k) { Host.Drag(3.6f * k - 9, -6.85f, k % 2 == 1 ? -1.6f : 1.6f, k <= 2 ? 5.7f : 2.5f); }
-
-    // Presses the piece at (x, y), then sweeps the pointer round it by the given angle, from 5 below it.
-    static void Turn(float x, float y, double degrees) {
-        Host.Tap(x, y);
-        double r = degrees * System.Math.PI / 180;
-        Host.Drag(x, y - 5, x + 5 * (float)System.Math.Sin(r), y - 5 * (float)System.Math.Cos(r));
-    }
-
     static float Progress() { return Obj("GameCtrl/progressBar").GetComponent<Image>().fillAmount; }
 
     static float Angle(string path) { return Obj(path).transform.rotation.eulerAngles.z; }

@@ -34,6 +34,23 @@ public abstract class GameTest : IDisposable {
         Host.Wait(1);
     }
 
+    // Pieces lie in the tray at x 3.6k - 9; in the outline at x -1.6 or 1.6, y 5.7 (k 1, 2) or 2.5 (k 3, 4).
+    protected static void Place(int k) { Host.Drag(3.6f * k - 9, -6.85f, k % 2 == 1 ? -1.6f : 1.6f, k <= 2 ? 5.7f : 2.5f); }
+
+    // Presses the piece at (x, y), then sweeps the pointer round it by the given angle, from 5 below it.
+    protected static void Turn(float x, float y, double degrees) {
+        Host.Tap(x, y);
+        double r = degrees * System.Math.PI / 180;
+        Host.Drag(x, y - 5, x + 5 * (float)System.Math.Sin(r), y - 5 * (float)System.Math.Cos(r));
+    }
+
+    /// <summary>Plays a level (not a tutorial one) to the end.</summary>
+    protected static void Solve(int theme, int stage) {
+        Play(theme, stage);
+        for (int k = 1; k <= 4; k++) Place(k);
+        Turn(-1.6f, 2.5f, 178);
+    }
+
     protected static GameObject Obj(string path) { return Engine.FindAny(path); }
 
     protected static bool Called(string call) { return Activity.calls.Contains(call); }

@@ -372,9 +372,12 @@ namespace UnityEngine {
 
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.txt"); } }
 
+        static string loadedFrom;
+
         static Dictionary<string, string> Values {
             get {
-                if (values == null) {
+                if (values == null || loadedFrom != FilePath) {
+                    loadedFrom = FilePath;
                     values = new Dictionary<string, string>();
                     if (File.Exists(FilePath)) {
                         foreach (string line in File.ReadAllLines(FilePath)) {
