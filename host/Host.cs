@@ -18,7 +18,7 @@ public static class Host {
         Engine.Reset();
         Activity.Reset();
         ResetGameState();
-        Assets.Register();
+        Engine.BuildAssets(Assets.Register);
         Scenes.Register();
         Engine.Load("SplashScene");
     }
@@ -36,7 +36,7 @@ public static class Host {
             }
         }
         foreach (KeyValuePair<FieldInfo, object> field in initialState) {
-            bool collection = field.Value is ICollection && !(field.Value is Array);
+            bool collection = field.Value is IEnumerable && !(field.Value is Array) && !(field.Value is string);
             field.Key.SetValue(null, collection ? Activator.CreateInstance(field.Value.GetType()) : field.Value);
         }
     }

@@ -134,7 +134,12 @@ namespace DG.Tweening {
                     continue;
                 }
                 Engine.Guard(() => {
-                    if (t.Advance(dt) >= 0) tweens.Remove(t);
+                    bool running = false;
+                    try {
+                        running = t.Advance(dt) < 0;
+                    } finally {
+                        if (!running) tweens.Remove(t);
+                    }
                 }, "tween");
             }
         }

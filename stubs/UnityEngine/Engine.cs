@@ -56,6 +56,16 @@ namespace UnityEngine {
 
         public static void AddScene(string name, Action builder) { scenes[name] = builder; }
 
+        /// <summary>Builds the assets: as in Unity, their scripts do not wake.</summary>
+        public static void BuildAssets(Action build) {
+            building = true;
+            try {
+                build();
+            } finally {
+                building = false;
+            }
+        }
+
         public static void AddAsset(string path, Object asset) {
             if (asset is GameObject) MakeAsset(((GameObject)asset).transform);
             assets[path] = asset;
