@@ -237,11 +237,11 @@ public class AdsManager : MonoBehaviour
              case 2:
                  if (SceneManager.GetActiveScene().name == "GameScene")
                  {
-                     // Stage 15 is the last stage of a theme and 4 the last theme; on the final
-                     // stage of theme 4 nothing moves forward and the same stage reloads.
+                     // Stage 15 is the last stage of a theme; on the final stage of the last theme
+                     // nothing moves forward and the same stage reloads.
                      if (InGameData.currentStage == 15)
                      {
-                         if (InGameData.currentTheme < 4)
+                         if (InGameData.currentTheme < StaticData.maxThemeCnt)
                          {
                              InGameData.currentStage = 1;
                              InGameData.currentTheme++;

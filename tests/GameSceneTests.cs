@@ -181,11 +181,15 @@ public class GameSceneTests : GameTest {
     }
 
     [Fact]
-    public void SkippingTheLastLevelOfAThemeOpensTheNextTheme() {
+    public void SkippingTheLastLevelOfAThemeOpensTheNextThemeUntilTheLast() {
         Launch(false);
-        Play(2, 15);
+        Play(4, 15);
         Host.Click("GameUI/btnSkip");
         Host.Wait(1.5f);
-        Assert.Equal(31, (InGameData.currentTheme - 1) * 15 + InGameData.currentStage);
+        Assert.Equal(5 * 100 + 1, InGameData.currentTheme * 100 + InGameData.currentStage);
+        Play(6, 15);
+        Host.Click("GameUI/btnSkip");
+        Host.Wait(1.5f);
+        Assert.Equal(6 * 100 + 15, InGameData.currentTheme * 100 + InGameData.currentStage);
     }
 }
