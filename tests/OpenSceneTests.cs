@@ -7,9 +7,6 @@ using UnityEngine.UI;
 using Xunit;
 
 public class OpenSceneTests : GameTest {
-    // Drops the PlayerPrefs an earlier test left in memory, so the values stored here land in this test's folder.
-    public OpenSceneTests() { Engine.Reset(); }
-
     static int Today(int offset = 0) {
         DateTime d = DateTime.Now.AddDays(offset);
         return d.Year * 10000 + d.Month * 100 + d.Day;
