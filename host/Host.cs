@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
-
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

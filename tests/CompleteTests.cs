@@ -1,10 +1,7 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class CompleteTests : GameTest {
-    static int Count(string call) { return Activity.calls.Count(c => c == call); }
-
     static int Level() { return (InGameData.currentTheme - 1) * 15 + InGameData.currentStage; }
 
     [Fact]

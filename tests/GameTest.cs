@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -54,6 +55,8 @@ public abstract class GameTest : IDisposable {
     protected static GameObject Obj(string path) { return Engine.FindAny(path); }
 
     protected static bool Called(string call) { return Activity.calls.Contains(call); }
+
+    protected static int Count(string call) { return Activity.calls.Count(c => c == call); }
 
     public void Dispose() {
         Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -25,8 +24,6 @@ public class ThemeSceneTests : GameTest {
     static float Y(string path) { return Obj("ScrollParent/" + path).transform.position.y; }
 
     static string SpriteName(string path) { return Obj("ScrollParent/" + path).GetComponent<SpriteRenderer>().sprite.name; }
-
-    static int Banners() { return Activity.calls.Count(c => c == "showAdsBanner main"); }
 
     [Fact]
     public void MapShowsEveryChapterWithProgressAndOpensAtThePlayersRow() {
@@ -148,9 +145,9 @@ public class ThemeSceneTests : GameTest {
     [Fact]
     public void ScreenReloadsTheBannerAndBackReturnsToTheTitle() {
         OpenMap("0");
-        int banners = Banners();
+        int banners = Count("showAdsBanner main");
         Host.Wait(15);
-        Assert.Equal(banners + 1, Banners());
+        Assert.Equal(banners + 1, Count("showAdsBanner main"));
         Assert.Null(Host.Click("themeUI/btnBack"));
         Host.Wait(1);
         Assert.Equal("OpenScene", SceneManager.GetActiveScene().name);

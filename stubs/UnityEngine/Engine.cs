@@ -172,8 +172,12 @@ namespace UnityEngine {
 
         // A Button's wired call: the method by name on that script, with its argument if it takes one.
         internal static void Call(Component c, string method, object argument) {
-            MethodInfo m = FindMethod(c.GetType(), method, 1);
-            Invoke(m, c, m.GetParameters().Length == 0 ? new object[0] : new object[] { argument });
+            Call(c, FindMethod(c.GetType(), method, 1), argument);
+        }
+
+        static void Call(Component c, MethodInfo m, object argument) {
+            ParameterInfo[] ps = m.GetParameters();
+            Invoke(m, c, ps.Length == 0 ? new object[0] : new object[] { argument == null ? null : Convert.ChangeType(argument, ps[0].ParameterType) });
         }
 
         static void Invoke(MethodInfo m, object target, object[] args) {
@@ -207,16 +211,14 @@ namespace UnityEngine {
             foreach (Transform t in go.transform.children.ToArray()) AwakeTree(t.gameObject);
         }
 
-        internal static void Send(GameObject go, string method, object value, bool hasValue) {
+        internal static void Send(GameObject go, string method, object value) {
             bool found = false;
             foreach (Component c in go.components.ToArray()) {
                 if (!(c is MonoBehaviour) || c.destroyed) continue;
                 MethodInfo m = FindMethod(c.GetType(), method, 1);
                 if (m == null) continue;
                 found = true;
-                ParameterInfo[] ps = m.GetParameters();
-                object[] args = ps.Length == 0 ? new object[0] : new object[] { hasValue ? Convert.ChangeType(value, ps[0].ParameterType) : null };
-                Invoke(m, c, args);
+                Call(c, m, value);
             }
             if (!found) Print("SendMessage " + method + " has no receiver on " + go.name);
         }

@@ -106,8 +106,8 @@ namespace UnityEngine {
             return null;
         }
 
-        public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false); }
-        public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true); }
+        public void SendMessage(string methodName) { Engine.Send(this, methodName, null); }
+        public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value); }
     }
 
     public class Component : Object {
