@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Does Unity's part for the game: builds the scenes and assets, runs frames of 1/60 s and turns the commands
-/// `wait`, `tap`, `drag`, `click` and `show` into frames, touches and button presses.
+/// `wait`, `tap`, `drag`, `click`, `type` and `show` into frames, touches and button presses.
 /// </summary>
 public static class Host {
     /// <summary>A fresh start of the program: engine, activity and the game's static state, then SplashScene.</summary>
@@ -70,15 +70,28 @@ public static class Host {
         GameObject go = GameObject.Find(path);
         Button button = go == null ? null : go.GetComponent<Button>();
         if (button == null) return "no active button " + path;
-        Vector3 scale = go.transform.lossyScale;
-        Vector3 p = go.transform.position - Camera.main.transform.position;
-        float half = Camera.main.orthographicSize;
-        if (scale.x == 0 || scale.y == 0 || Math.Abs(p.y) > half || Math.Abs(p.x) > half * Screen.width / Screen.height) {
-            return path + " is not visible";
-        }
+        if (!Visible(go)) return path + " is not visible";
         button.onClick.Invoke();
         Engine.Step();
         return null;
+    }
+
+    /// <summary>Types text into a visible InputField, as a player would; gives back why not when it can't.</summary>
+    public static string Type(string path, string text) {
+        GameObject go = GameObject.Find(path);
+        InputField field = go == null ? null : go.GetComponent<InputField>();
+        if (field == null) return "no active input field " + path;
+        if (!Visible(go)) return path + " is not visible";
+        field.text = text;
+        Engine.Step();
+        return null;
+    }
+
+    static bool Visible(GameObject go) {
+        Vector3 scale = go.transform.lossyScale;
+        Vector3 p = go.transform.position - Camera.main.transform.position;
+        float half = Camera.main.orthographicSize;
+        return scale.x != 0 && scale.y != 0 && Math.Abs(p.y) <= half && Math.Abs(p.x) <= half * Screen.width / Screen.height;
     }
 
     public static string Show(string path) {
@@ -118,11 +131,15 @@ public static class Host {
                     string refused = Click(w[1]);
                     if (refused != null) Engine.Print("host: click refused: " + refused);
                     break;
+                case "type":
+                    refused = Type(w[1], line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries)[2]);
+                    if (refused != null) Engine.Print("host: type refused: " + refused);
+                    break;
                 case "show":
                     Engine.Print(Show(w[1]));
                     break;
                 default:
-                    Engine.Print("host: unknown command " + w[0] + " (wait, tap, drag, click, show, quit)");
+                    Engine.Print("host: unknown command " + w[0] + " (wait, tap, drag, click, type, show, quit)");
                     break;
             }
         } catch (IndexOutOfRangeException) {

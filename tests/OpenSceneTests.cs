@@ -184,7 +184,7 @@ public class OpenSceneTests : GameTest {
         Assert.Equal("20", Text("fahuoContent/fahuocnt"));
         Assert.Equal(1.3f, Scale("sdkCanvas/fahuoContent"), 2);
         Assert.Equal("31", Text("GameUI/btnHint/lbNum"));
-        Obj("shopContent/iptCode").GetComponent<InputField>().text = "GIFT2024";
+        Host.Run("type shopContent/iptCode GIFT2024");
         Click("shopContent/btnCode");
         Assert.True(Called("useGiftCode GIFT2024"));
         Assert.Equal(31, InGameData.hintCnt);
