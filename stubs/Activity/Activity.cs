@@ -67,10 +67,6 @@ public static class Activity {
     }
 
     static void Answer(string method, object argument) {
-        Engine.OnNextFrame(() => {
-            GameObject ads = GameObject.Find("AdsManager");
-            if (argument == null) ads.SendMessage(method);
-            else ads.SendMessage(method, argument);
-        });
+        Engine.OnNextFrame(() => GameObject.Find("AdsManager").SendMessage(method, argument));
     }
 }

@@ -388,11 +388,12 @@ namespace UnityEngine {
 
         static Dictionary<string, string> Values {
             get {
-                if (values == null || loadedFrom != FilePath) {
-                    loadedFrom = FilePath;
+                string path = FilePath;
+                if (values == null || loadedFrom != path) {
+                    loadedFrom = path;
                     values = new Dictionary<string, string>();
-                    if (File.Exists(FilePath)) {
-                        foreach (string line in File.ReadAllLines(FilePath)) {
+                    if (File.Exists(path)) {
+                        foreach (string line in File.ReadAllLines(path)) {
                             int tab = line.IndexOf('\t');
                             if (tab > 0) values[line.Substring(0, tab)] = line.Substring(tab + 1);
                         }
