@@ -59,10 +59,10 @@ public class LanguageKit {
         "cn"
     };
     /// <summary>
-    /// Stored in place of an unsupported language. It does not match the English suffix used with
-    /// it, so after a reload the language is read back as Chinese and the suffix becomes "cn".
+    /// Stored in place of an unsupported language, so after a reload it is read back as English,
+    /// the suffix used with it.
     /// </summary>
-    public static readonly int defaultLanguage = (int)SystemLanguage.Chinese;
+    public static readonly int defaultLanguage = (int)SystemLanguage.English;
     static int currentLanguage = -1;
     public static string languageSuffix = "cn";
 

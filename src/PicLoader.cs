@@ -31,7 +31,7 @@ public class PicLoader
     {
         if (!loadedAtlasSet.Contains(name))
         {
-            UnityEngine.Object[] objs = Resources.LoadAll(name);
+            UnityEngine.Object[] objs = Resources.LoadAll<Sprite>(name);
             foreach (UnityEngine.Object item in objs)
             {
                 if (picDic.ContainsKey(item.name))

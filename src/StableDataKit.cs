@@ -63,7 +63,7 @@ public class StableDataKit {
 
     public static void LoadHintCnt() {
         // Starting number of hints when no value has been saved.
-        InGameData.hintCnt = PlayerPrefs.GetInt(PrefKeys.KEY_HintCnt, 7723);
+        InGameData.hintCnt = PlayerPrefs.GetInt(PrefKeys.KEY_HintCnt, 3);
     }
 
     public static void saveHintCnt() {

@@ -25,7 +25,7 @@ public class numberKit : MonoBehaviour
     {
         // Sprites in the nums folder must be named by digit ("0" to "9"); a duplicate name makes
         // Add throw.
-        Object[] objs = Resources.LoadAll("Scenes/pub/nums");
+        Object[] objs = Resources.LoadAll<Sprite>("Scenes/pub/nums");
         foreach (Object item in objs)
         {
             picDic.Add(item.name, item as Sprite);

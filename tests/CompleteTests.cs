@@ -22,7 +22,7 @@ public class CompleteTests : GameTest {
         Assert.True(Called("shareAndroid"));
         Host.Click("complete/btnHint");
         Host.Wait(0.1f);
-        Assert.Equal(7724, InGameData.hintCnt);
+        Assert.Equal(4, InGameData.hintCnt);
         Host.Click("complete/btnReset");
         Host.Wait(1);
         Assert.Equal(7, Level());
@@ -91,7 +91,7 @@ public class CompleteTests : GameTest {
         Assert.Null(Host.Click("Prise/viewBg/btnDouble"));
         Host.Wait(0.5f);
         Assert.True(Called("showAdsJili gift"));
-        Assert.Equal(7725, PlayerPrefs.GetInt(PrefKeys.KEY_HintCnt));
+        Assert.Equal(5, PlayerPrefs.GetInt(PrefKeys.KEY_HintCnt));
         Assert.Equal("box_click", Obj("Prise/viewBg/box").GetComponent<Animator>().state);
         Host.Wait(1);
         Assert.Equal("2", Obj("sdkCanvas/fahuoContent/fahuocnt").GetComponent<TMPro.TMP_Text>().text);

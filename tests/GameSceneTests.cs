@@ -100,10 +100,10 @@ public class GameSceneTests : GameTest {
         Play(2, 3);
         Assert.Equal("18", Obj("GameUI/stageHint/stageText").GetComponent<Text>().text);
         Assert.Equal(0.6f, Obj("GameUI/boxprog").GetComponent<Image>().fillAmount, 2);
-        Assert.Equal("7723", Obj("GameUI/btnHint/lbNum").GetComponent<TMPro.TMP_Text>().text);
+        Assert.Equal("3", Obj("GameUI/btnHint/lbNum").GetComponent<TMPro.TMP_Text>().text);
         Host.Click("GameUI/btnHint");
         Host.Wait(1);
-        Assert.Equal(7722, PlayerPrefs.GetInt(PrefKeys.KEY_HintCnt));
+        Assert.Equal(2, PlayerPrefs.GetInt(PrefKeys.KEY_HintCnt));
         Assert.Equal(0.3f, Obj("answer/s2_3_1").GetComponent<SpriteRenderer>().color.a, 2);
 
         InGameData.hintCnt = 0;

@@ -50,22 +50,22 @@ public class StartTests : GameTest {
     }
 
     [Fact]
-    public void AnotherLanguageFallsBackToEnglishAndStoresChinese() {
+    public void AnotherLanguageFallsBackToEnglishAndStoresEnglish() {
         CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
         Launch();
         Assert.Equal("en", LanguageKit.getResSuffix());
-        Assert.Equal((int)SystemLanguage.Chinese, PlayerPrefs.GetInt(PrefKeys.KEY_LANGUAGE));
+        Assert.Equal((int)SystemLanguage.English, PlayerPrefs.GetInt(PrefKeys.KEY_LANGUAGE));
         Launch();
-        Assert.Equal("cn", LanguageKit.getResSuffix());
-        Sprite title = Build.Blank(1, 1, "Title_cn");
-        Engine.AddAsset("Title_cn", title);
+        Assert.Equal("en", LanguageKit.getResSuffix());
+        Sprite title = Build.Blank(1, 1, "Title_en");
+        Engine.AddAsset("Title_en", title);
         Assert.Same(title, LanguageKit.loadRes<Sprite>("Title"));
     }
 
     [Fact]
     public void ProgressIsKeptAcrossARestart() {
         Launch();
-        Assert.Equal(7723, InGameData.hintCnt);
+        Assert.Equal(3, InGameData.hintCnt);
         InGameData.completedStage = 17;
         InGameData.completedSspStage = 2;
         InGameData.hintCnt = 4;

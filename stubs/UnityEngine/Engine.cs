@@ -351,9 +351,13 @@ namespace UnityEngine {
 
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 
+        // A sprite comes with the texture it was imported from, under the same name.
         public static Object[] LoadAll(string path) {
-            return Engine.assets.Where(a => a.Key.StartsWith(path + "/")).Select(a => a.Value).ToArray();
+            return Engine.assets.Where(a => a.Key.StartsWith(path + "/"))
+                .SelectMany(a => a.Value is Sprite ? new Object[] { ((Sprite)a.Value).texture, a.Value } : new[] { a.Value }).ToArray();
         }
+
+        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path).OfType<T>().ToArray(); }
     }
 
     public static class Application {
