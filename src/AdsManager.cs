@@ -447,6 +447,7 @@ tmpText = null;
              // DownloadHandlerTexture(true) keeps the pixel data readable.
              tmpText = texDl.texture; //照片加载完成后自动进入缓存；
          }
+         webRequest.Dispose();
          
      }
 

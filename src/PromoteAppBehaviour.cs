@@ -78,14 +78,13 @@ public class PromoteAppBehaviour : MonoBehaviour {
             }
         } else {
             Debug.Log("Download Successed");
-            int w = 1920, h = 1080;
-            Texture2D webTexture = new Texture2D(w, h);
-            webTexture = texDl.texture;
+            Texture2D webTexture = texDl.texture;
 
             // The texture is shown straight away and is never written to the cache folder.
             Sprite webSprite = Sprite.Create(webTexture, new Rect(0, 0, webTexture.width, webTexture.height), new Vector2(0.5f, 0.5f));
             image.sprite = webSprite;
         }
+        webRequest.Dispose();
     }
 
     /**
@@ -104,6 +103,7 @@ public class PromoteAppBehaviour : MonoBehaviour {
         Sprite webSprite = Sprite.Create(webTexture, new Rect(0, 0, webTexture.width, webTexture.height), new Vector2(0.0f, 0.0f));
         image.sprite = webSprite;
         image.SetNativeSize();
+        webRequest.Dispose();
     }
 
     public string path {

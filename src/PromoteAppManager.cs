@@ -44,9 +44,11 @@ public class PromoteAppManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Empties the list first, so CheckRequestStatus is false until the new reply has been parsed.
+    /// Stops a request still under way and empties the list first, so CheckRequestStatus is false
+    /// until the new reply has been parsed.
     /// </summary>
     public void RegetPromoteInfo() {
+        StopAllCoroutines();
         appInfoList.Clear();
         reconnectCount = 0;
         isRequestSucceed = false;
@@ -83,6 +85,7 @@ public class PromoteAppManager : MonoBehaviour {
             Debug.Log("Request Successed");
             ParseWebString(webRequest.downloadHandler.text);
         }
+        webRequest.Dispose();
     }
 
     /// <summary>

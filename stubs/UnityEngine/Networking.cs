@@ -38,7 +38,7 @@ namespace UnityEngine.Networking {
         public override bool isDone { get { return task.IsCompleted; } }
     }
 
-    public class UnityWebRequest {
+    public class UnityWebRequest : IDisposable {
         public string url;
         public DownloadHandler downloadHandler;
         public long responseCode;
@@ -53,6 +53,11 @@ namespace UnityEngine.Networking {
             UnityWebRequest r = new UnityWebRequest(url);
             r.downloadHandler = new DownloadHandlerBuffer();
             return r;
+        }
+
+        // Lets go of the downloaded bytes.
+        public void Dispose() {
+            if (downloadHandler != null) downloadHandler.data = null;
         }
 
         public UnityWebRequestAsyncOperation SendWebRequest() {

@@ -143,6 +143,10 @@ namespace UnityEngine {
             Engine.Resume(c);
             return c;
         }
+
+        public void StopAllCoroutines() {
+            Engine.coroutines.RemoveAll(c => c.owner == this);
+        }
     }
 
     public class Transform : Component {
