@@ -239,7 +239,7 @@ public class AdsManager : MonoBehaviour
                  {
                      // Stage 15 is the last stage of a theme; on the final stage of the last theme
                      // nothing moves forward and the same stage reloads.
-                     if (InGameData.currentStage == 15)
+                     if (InGameData.currentStage == StaticData.maxStageCnt)
                      {
                          if (InGameData.currentTheme < StaticData.maxThemeCnt)
                          {

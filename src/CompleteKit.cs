@@ -144,7 +144,7 @@ public class CompleteKit : MonoBehaviour
         {
             InGameData.currentTheme = InGameData.currentStage + 1;
             InGameData.currentStage = 1;
-        } else if (InGameData.currentStage == 15)
+        } else if (InGameData.currentStage == StaticData.maxStageCnt)
         {
             InGameData.currentTheme = InGameData.currentTheme + 1;
             InGameData.currentStage = 1;

@@ -89,7 +89,7 @@ public class GameCtrl : MonoBehaviour
         initPuzzel();
 
         // Each regular theme has 15 stages; e.g. theme 2 stage 3 gives overall stage 18.
-        int stageIdx = (InGameData.currentTheme - 1) * 15 + InGameData.currentStage;
+        int stageIdx = (InGameData.currentTheme - 1) * StaticData.maxStageCnt + InGameData.currentStage;
         if (InGameData.currentTheme != StaticData.sspThemeCode)
         {
             AdsManager.umengStageStart("level_" + stageIdx);
@@ -550,7 +550,7 @@ public class GameCtrl : MonoBehaviour
 
         isComplete = true;
         GameObject.Find("GameUI").SendMessage("hideSomeBtn");
-        int stageIdx = (InGameData.currentTheme - 1) * 15 + InGameData.currentStage;
+        int stageIdx = (InGameData.currentTheme - 1) * StaticData.maxStageCnt + InGameData.currentStage;
         // A skipped stage only clears the skip flag; it does not record progress or send the
         // finish event.
         if(AdsManager.isSkipStage)

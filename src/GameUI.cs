@@ -69,7 +69,7 @@ public class GameUI : MonoBehaviour
         }
 
         // Global level number assumes 15 stages per theme, e.g. theme 2 stage 3 gives 18.
-        int allStageCnt = (InGameData.currentTheme-1)*15 + InGameData.currentStage;
+        int allStageCnt = (InGameData.currentTheme-1)*StaticData.maxStageCnt + InGameData.currentStage;
 
 
         // Special levels show their own counter and never show the reward box bar.

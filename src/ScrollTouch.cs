@@ -137,7 +137,7 @@ public class ScrollTouch : EventTrigger
         initYpos += gapYstage * nextRow;
 
         // At chapterId 6 the start position is pulled back by two rows.
-        if (chapterId == 6)
+        if (chapterId == StaticData.maxThemeCnt)
         {
             initYpos -= gapYstage * 2;
         }

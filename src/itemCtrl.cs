@@ -191,7 +191,7 @@ public class stageItem : MonoBehaviour
 
         // Zero-based overall index with 15 stages per theme. For example, theme 2 stage 3 gives
         // 17.
-        int level = (this.theme - 1) * 15 + (this.stage - 1);
+        int level = (this.theme - 1) * StaticData.maxStageCnt + (this.stage - 1);
 
         // The index equal to completedStage is the next stage to play. Lower indexes are
         // completed, and higher ones are locked.

@@ -16,7 +16,7 @@ public class stageRate : MonoBehaviour
         
 
         // Same 15-per-theme global numbering as GameUI; special levels use an ssp prefix.
-        string stageName =""+((InGameData.currentTheme-1)*15 + InGameData.currentStage);
+        string stageName =""+((InGameData.currentTheme-1)*StaticData.maxStageCnt + InGameData.currentStage);
         if(InGameData.currentTheme == StaticData.sspThemeCode){
             stageName = "ssp"+(InGameData.currentStage);
         }
