@@ -61,7 +61,7 @@ public class AdsManager : MonoBehaviour
     /// Last image fetched by DownloadImage; cleared each time a native ad is prepared so a stale
     /// picture is never shown.
     /// </summary>
-    public static Texture2D tmpText = null;
+    public static Texture2D tmpTexture = null;
     
     // Start is called before the first frame update
      void Start()
@@ -364,7 +364,7 @@ public class AdsManager : MonoBehaviour
      
      public static void gamePreparedForRenderNative()
      {
-tmpText = null;
+tmpTexture = null;
          new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").CallStatic("gamePreparedForRenderNative");
      }
 
@@ -445,7 +445,7 @@ tmpText = null;
          {
              Debug.Log("Download Successed");
              // DownloadHandlerTexture(true) keeps the pixel data readable.
-             tmpText = texDl.texture; //照片加载完成后自动进入缓存；
+             tmpTexture = texDl.texture; //照片加载完成后自动进入缓存；
          }
          webRequest.Dispose();
          

@@ -83,7 +83,7 @@ public class CompleteKit : MonoBehaviour
 
         // The promo image is shown only when a texture is already loaded; otherwise it stays at
         // scale 0.
-        if (AdsManager.tmpText != null)
+        if (AdsManager.tmpTexture != null)
         {
             nativeAds.transform.DOScale(1f, 0);
             showNativeAd();
@@ -177,9 +177,9 @@ public class CompleteKit : MonoBehaviour
 
     public void showNativeAd()
     {
-        if (AdsManager.tmpText != null)
+        if (AdsManager.tmpTexture != null)
         {
-            Texture2D downloadedImage = AdsManager.tmpText;
+            Texture2D downloadedImage = AdsManager.tmpTexture;
             Sprite newSprite = Sprite.Create(downloadedImage, new Rect(0, 0, downloadedImage.width, downloadedImage.height), new Vector2(0.5f, 0.5f));
 
             nativeAds.GetComponent<SpriteRenderer>().sprite = newSprite;

@@ -96,13 +96,13 @@ public class GameUI : MonoBehaviour
             boxprogBg.transform.DOScale(0,0);
         }
 
-        // Fraction of the current reward cycle; with priseStageCnt 20 and 27 completed, 7/20 gives
+        // Fraction of the current reward cycle; with praiseStageCnt 20 and 27 completed, 7/20 gives
         // 0.35. Integer modulo before the float cast keeps it in [0,1).
-        float progPersent = (float)((InGameData.completedStage % StaticData.priseStageCnt) ) / StaticData.priseStageCnt;
+        float progPercent = (float)((InGameData.completedStage % StaticData.praiseStageCnt) ) / StaticData.praiseStageCnt;
 
-        boxprog.GetComponent<Image>().fillAmount = progPersent;
+        boxprog.GetComponent<Image>().fillAmount = progPercent;
         
-        Debug.Log("####  progress : "+progPersent);
+        Debug.Log("####  progress : "+progPercent);
     }
 
     /// <summary>

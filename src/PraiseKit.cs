@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Reward box pop-up opened each time another priseStageCnt levels are completed.
+/// Reward box pop-up opened each time another praiseStageCnt levels are completed.
 /// </summary>
 public class PraiseKit : MonoBehaviour
 {
@@ -34,14 +34,14 @@ public class PraiseKit : MonoBehaviour
         if(generalStage == -1)return;
         if(generalStage < 10)return;
 
-        // With priseStageCnt 20 and 40 completed this gives tier 1; each tier opens once because
+        // With praiseStageCnt 20 and 40 completed this gives tier 1; each tier opens once because
         // praiseTier is saved before showing.
-        int tmReaisePer20 = InGameData.completedStage / StaticData.priseStageCnt - 1;
+        int tier = InGameData.completedStage / StaticData.praiseStageCnt - 1;
 
-        if(tmReaisePer20 > InGameData.praiseTier){
-            InGameData.praiseTier = tmReaisePer20;
+        if(tier > InGameData.praiseTier){
+            InGameData.praiseTier = tier;
             StableDataKit.savePraiseTier();
-            showPraise(tmReaisePer20);
+            showPraise(tier);
         }
     }
 

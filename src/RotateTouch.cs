@@ -34,12 +34,12 @@ public class RotateTouch : EventTrigger
         Vector3 touchEndPointerPos = dpos;
 
         //calc piece touch down degree
-        Vector3 deg1 = touchStartPointerPos - piece.transform.position;
-        Vector3 deg2 = touchEndPointerPos - piece.transform.position;
+        Vector3 startDir = touchStartPointerPos - piece.transform.position;
+        Vector3 endDir = touchEndPointerPos - piece.transform.position;
         
         // Signed angle from the press vector to the current vector, added to the rotation at press
         // time so the turn is relative, not cumulative per frame.
-        float finalAngle = Vector2.SignedAngle(deg1,deg2);
+        float finalAngle = Vector2.SignedAngle(startDir,endDir);
 
         piece.transform.rotation = Quaternion.Euler(0, 0, startRotation.z + finalAngle);
         

@@ -37,7 +37,7 @@ public class ScrollTouch : EventTrigger
     void Start()
     {
         UnityEngine.Object stageItemPref = Resources.Load("Scenes/themescene/stageItemPref");
-        UnityEngine.Object hspItemPref = Resources.Load("Scenes/themescene/sspItemPref");
+        UnityEngine.Object sspItemPref = Resources.Load("Scenes/themescene/sspItemPref");
         UnityEngine.Object chapterRowPref = Resources.Load("Scenes/themescene/chapterRowPref");
 
         scrollParent = GameObject.Find("ScrollParent");
@@ -81,11 +81,11 @@ public class ScrollTouch : EventTrigger
             }
 
             accumedPosY -= gapYstage;
-            GameObject bg = Instantiate(hspItemPref) as GameObject;
-            bg.transform.parent = scrollParent.transform;
-            bg.name = "ssp_stage" + i;
-            bg.transform.localPosition = new Vector3(0.1f, accumedPosY, 0);
-            bg.GetComponent<sspItem>().initItem(i);
+            GameObject sspItemObj = Instantiate(sspItemPref) as GameObject;
+            sspItemObj.transform.parent = scrollParent.transform;
+            sspItemObj.name = "ssp_stage" + i;
+            sspItemObj.transform.localPosition = new Vector3(0.1f, accumedPosY, 0);
+            sspItemObj.GetComponent<sspItem>().initItem(i);
         }
 
         accumedPosY -= gapYstage;

@@ -36,8 +36,8 @@ public class StableDataKit {
     }
 
     public static bool getRated() {
-        int shared = PlayerPrefs.GetInt(PrefKeys.KEY_Rated, 0);
-        if (shared == 1) {
+        int rated = PlayerPrefs.GetInt(PrefKeys.KEY_Rated, 0);
+        if (rated == 1) {
             return true;
         } else {
             return false;

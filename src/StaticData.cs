@@ -1,5 +1,5 @@
 public class StaticData {
-    public static int priseStageCnt = 5;
+    public static int praiseStageCnt = 5;
 
     public static int sign7dayGift = 2;
 
