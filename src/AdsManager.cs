@@ -272,7 +272,7 @@ public class AdsManager : MonoBehaviour
                  // inside sdkCanvasBehavior.
                  InGameData.hintCnt += boxJiliGiftCnt;
                  InGameData.saveStoredData();
-                 GameObject.Find("Prise").SendMessage("openBox");;
+                 GameObject.Find("Prise").SendMessage("openBox");
                  break;
              //通关五次进入取色游戏
              case 6:

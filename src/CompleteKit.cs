@@ -1,4 +1,3 @@
-using Debug = UnityEngine.Debug;
 using UnityEngine;
 using DG.Tweening;
 

@@ -98,7 +98,7 @@ public class GameUI : MonoBehaviour
 
         // Fraction of the current reward cycle; with praiseStageCnt 20 and 27 completed, 7/20 gives
         // 0.35. Integer modulo before the float cast keeps it in [0,1).
-        float progPercent = (float)((InGameData.completedStage % StaticData.praiseStageCnt) ) / StaticData.praiseStageCnt;
+        float progPercent = (float)(InGameData.completedStage % StaticData.praiseStageCnt) / StaticData.praiseStageCnt;
 
         boxprog.GetComponent<Image>().fillAmount = progPercent;
         

@@ -31,14 +31,14 @@ public class PicLoader
     {
         if (!loadedAtlasSet.Contains(name))
         {
-            UnityEngine.Object[] objs = Resources.LoadAll<Sprite>(name);
-            foreach (UnityEngine.Object item in objs)
+            Sprite[] objs = Resources.LoadAll<Sprite>(name);
+            foreach (Sprite item in objs)
             {
                 if (picDic.ContainsKey(item.name))
                 {
                     throw new Exception("DUPLICATED PIC NAME");
                 }
-                picDic.Add(item.name, item as Sprite);
+                picDic.Add(item.name, item);
             }
             loadedAtlasSet.Add(name);
         }

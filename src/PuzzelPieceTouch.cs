@@ -46,7 +46,7 @@ public class PuzzelPieceTouch : EventTrigger
         // While over the answer area the controller sets the piece's sorting; elsewhere the
         // original values come back.
         if(ctrl.isAnswerBoundsContains(this.GetComponent<Collider2D>().bounds)){
-            ctrl.setSprToAnswer(""+this.name, spr);
+            ctrl.setSprToAnswer(this.name, spr);
         }else{
             spr.sortingLayerName = originSortLayer;
             spr.sortingOrder = originSortIdx;
@@ -56,9 +56,6 @@ public class PuzzelPieceTouch : EventTrigger
     }
     
     public override void OnPointerDown(PointerEventData eventData){
-        Vector3 dpos = Camera.main.ScreenToWorldPoint(new Vector3(eventData.position.x,eventData.position.y,0));
-        dpos.z = 0;
-        
         touchStartPos = this.transform.position;
 
         // Marks this piece as the target for the rotate control.
@@ -70,9 +67,6 @@ public class PuzzelPieceTouch : EventTrigger
     }
 
     public override void OnPointerUp(PointerEventData eventData){
-        Vector3 dpos = Camera.main.ScreenToWorldPoint(new Vector3(eventData.position.x,eventData.position.y,0));
-        dpos.z = 0;
-
         audioPut.Play();        
 
         // Dropped in the answer area it is placed, in the tray it returns there, anywhere else it

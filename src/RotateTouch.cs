@@ -29,9 +29,8 @@ public class RotateTouch : EventTrigger
         if(ctrl.getLastSelectedPiece() == null)return;
 
         //calc pointer degree
-        Vector3 dpos = Camera.main.ScreenToWorldPoint(new Vector3(data.position.x,data.position.y,0));
-        dpos.z=0;
-        Vector3 touchEndPointerPos = dpos;
+        Vector3 touchEndPointerPos = Camera.main.ScreenToWorldPoint(new Vector3(data.position.x,data.position.y,0));
+        touchEndPointerPos.z=0;
 
         //calc piece touch down degree
         Vector3 startDir = touchStartPointerPos - piece.transform.position;

@@ -53,10 +53,10 @@ public class StableDataKit {
 
     public static void saveStageInfo() {
         string stageStr = InGameData.completedStage.ToString();
-        PlayerPrefs.SetString(PrefKeys.KEY_STAGE, (stageStr));
+        PlayerPrefs.SetString(PrefKeys.KEY_STAGE, stageStr);
 
         string sspstageStr = InGameData.completedSspStage.ToString();
-        PlayerPrefs.SetString(PrefKeys.KEY_SSP_STAGE, (sspstageStr));
+        PlayerPrefs.SetString(PrefKeys.KEY_SSP_STAGE, sspstageStr);
 
         PlayerPrefs.Save();
     }

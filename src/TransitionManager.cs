@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using SceneManagement = UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DG.Tweening;
 

@@ -25,10 +25,10 @@ public class numberKit : MonoBehaviour
     {
         // Sprites in the nums folder must be named by digit ("0" to "9"); a duplicate name makes
         // Add throw.
-        Object[] objs = Resources.LoadAll<Sprite>("Scenes/pub/nums");
-        foreach (Object item in objs)
+        Sprite[] objs = Resources.LoadAll<Sprite>("Scenes/pub/nums");
+        foreach (Sprite item in objs)
         {
-            picDic.Add(item.name, item as Sprite);
+            picDic.Add(item.name, item);
         }
         // Applied in Awake so the inspector's layer and color are set before any other script
         // calls setNumber.

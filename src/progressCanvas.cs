@@ -22,7 +22,7 @@ public class progressCanvas : MonoBehaviour
             progresstext.text = "第 " + InGameData.completedStage + " 关";
         }
 
-        progressfull.GetComponent<Image>().fillAmount = InGameData.completedStage *1f/ StaticData.maxGeneralStageCnt;
+        progressfull.fillAmount = InGameData.completedStage *1f/ StaticData.maxGeneralStageCnt;
     }
 
  

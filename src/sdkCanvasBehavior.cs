@@ -107,7 +107,7 @@ public class sdkCanvasBehavior : MonoBehaviour
     public void showShop()
     {
         //显示shop，只在用户选择视频的时候显示
-        float noAdsLeft = (AdsManager.getNoAdsPrice());
+        float noAdsLeft = AdsManager.getNoAdsPrice();
         noAdsPrice.text = "" + noAdsLeft;
         // An amount of 0.1 or less counts as already paid off, so the no-ads offer is hidden.
         if (noAdsLeft <= 0.1f)

@@ -11,16 +11,16 @@ public class shake : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        DG.Tweening.Sequence mySeq = DG.Tweening.DOTween.Sequence();
+        Sequence mySeq = DOTween.Sequence();
         mySeq.AppendInterval(delay);
         // Each swing is 0.1 s, seven swings total, about 0.7 s per burst plus delay.
-        mySeq.Append(base.transform.DORotate(new Vector3(0,0,angle),0.1f));
-        mySeq.Append(base.transform.DORotate(new Vector3(0,0,-angle),0.1f));
-        mySeq.Append(base.transform.DORotate(new Vector3(0,0,angle),0.1f));
-        mySeq.Append(base.transform.DORotate(new Vector3(0,0,-angle),0.1f));
-        mySeq.Append(base.transform.DORotate(new Vector3(0,0,angle),0.1f));
-        mySeq.Append(base.transform.DORotate(new Vector3(0,0,-angle),0.1f));
-        mySeq.Append(base.transform.DORotate(new Vector3(0,0,0),0.1f));
+        mySeq.Append(transform.DORotate(new Vector3(0,0,angle),0.1f));
+        mySeq.Append(transform.DORotate(new Vector3(0,0,-angle),0.1f));
+        mySeq.Append(transform.DORotate(new Vector3(0,0,angle),0.1f));
+        mySeq.Append(transform.DORotate(new Vector3(0,0,-angle),0.1f));
+        mySeq.Append(transform.DORotate(new Vector3(0,0,angle),0.1f));
+        mySeq.Append(transform.DORotate(new Vector3(0,0,-angle),0.1f));
+        mySeq.Append(transform.DORotate(new Vector3(0,0,0),0.1f));
 
         mySeq.SetLoops(-1);
     }
