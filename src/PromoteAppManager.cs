@@ -114,23 +114,23 @@ public class PromoteAppManager : MonoBehaviour {
             for (int i = appInfoEnd - appInfoLengthList[index] + 1; i < appInfoEnd; i++) {
                 var diff = i % appInfoLengthList[index];
                 switch (diff) {
-                    case (1): {
+                    case 1: {
                             app.projectID = splitStrings[i];
                         }
                         break;
-                    case (2): {
+                    case 2: {
                             app.storeLink = splitStrings[i];
                         }
                         break;
-                    case (3): {
+                    case 3: {
                             app.iconLink = splitStrings[i];
                         }
                         break;
-                    case (4): {
+                    case 4: {
                             app.projectName = splitStrings[i];
                         }
                         break;
-                    case (5): {
+                    case 5: {
                             app.description = splitStrings[i];
                         }
                         break;
